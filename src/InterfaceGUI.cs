@@ -219,9 +219,8 @@ public class InterfaceGUI : MonoBehaviour
 
     void ShowInterface2()
     {
-        // This attack check reads monster1.canAttack instead of monster2's.
-        monster2AttackReady.SetActiveRecursively((monster2.charges > 0) && monster1.canAttack);
-        monster2AttackNotReady.SetActiveRecursively((monster2.charges == 0) || !monster1.canAttack);
+        monster2AttackReady.SetActiveRecursively((monster2.charges > 0) && monster2.canAttack);
+        monster2AttackNotReady.SetActiveRecursively((monster2.charges == 0) || !monster2.canAttack);
 
         monster2Guard.SetActiveRecursively(monster2.canGuard);
         monster2GuardNot.SetActiveRecursively(!monster2.canGuard);
