@@ -50,11 +50,7 @@ namespace UnityEngine
         /// <summary>Makes obj and all below it an asset: never awakened, updated or shown.</summary>
         public static GameObject Prefab(GameObject obj)
         {
-            foreach (GameObject part in obj.Tree())
-            {
-                part.live = false;
-                objects.Remove(part);
-            }
+            Retire(obj);
             return obj;
         }
 
@@ -94,12 +90,18 @@ namespace UnityEngine
                 {
                     doomed.Remove(entry);
                     entry.Key.transform.parent = null;
-                    foreach (GameObject part in entry.Key.Tree())
-                    {
-                        part.live = false;
-                        objects.Remove(part);
-                    }
+                    Retire(entry.Key);
                 }
+            }
+        }
+
+        /// <summary>Takes obj and all below it out of the running scene.</summary>
+        static void Retire(GameObject obj)
+        {
+            foreach (GameObject part in obj.Tree())
+            {
+                part.live = false;
+                objects.Remove(part);
             }
         }
 
