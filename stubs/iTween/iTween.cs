@@ -12,7 +12,7 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeInQuad, easeInOutQuad, easeInExpo, easeOutBounce, spring }
 
-    public enum LoopType { none, pingPong }
+    public enum LoopType { pingPong }
 
     static GameObject cameraFade;
 
