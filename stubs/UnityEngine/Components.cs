@@ -27,7 +27,7 @@ namespace UnityEngine
         {
         }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             color = source.color;
             mainTexture = source.mainTexture;
