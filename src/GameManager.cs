@@ -136,6 +136,9 @@ public class GameManager : MonoBehaviour
         // The message is fully shown for about 2 seconds and then fades out over 1.
         yield return new WaitForSeconds(3.0f);
         iTween.FadeTo(warning.gameObject,0.0f,1.0f);
+        // Cleared once faded out, so the same message set again counts as a change.
+        yield return new WaitForSeconds(1.0f);
+        warning.text = warningText = "";
     }
 
     private IEnumerator MenuCoroutine()

@@ -68,7 +68,8 @@ public class Monster : MonoBehaviour
             yield return 1;
             if (bot)
             {
-                // Bot rolls once: above 0.75 attack, above 0.5 heal, above 0.25 load, else guard.
+                // Bot rolls once: above 0.75 attack, above 0.5 heal, above 0.25 load, else guard; one
+                // that may not guard loads instead.
                 // A roll that fails its condition never falls through to a lower branch's numbers;
                 // it drops to the next test in turn.
                 yield return new WaitForSeconds(Random.Range(0.5f, 1));
@@ -83,7 +84,7 @@ public class Monster : MonoBehaviour
                     action = 1;
                     break;
                 }
-                else if (rand > 0.25f && canGuard)
+                else if (rand > 0.25f || !canGuard)
                 {
                     action = 2;
                     break;

@@ -26,17 +26,19 @@ public class RoundTests
     }
 
     [Fact]
-    public void ABotNeverAttacksWithoutAChargeOrWhileItCannot()
+    public void ABotNeverAttacksWithoutAChargeAndLoadsWhenItMayNotGuard()
     {
         play.StartMatch(KeyCode.Q);
         Monster bot = Game.monster2;
         for (int i = 0; i < 20; i++)
         {
             bot.charges = i % 2 * 2;
-            bot.canAttack = i % 2 == 0;
+            bot.canAttack = bot.canGuard = i % 2 == 0;
             bot.SendMessage("GetInput");
             play.Until(() => bot.isReady, 2);
             Assert.NotEqual(3, bot.action);
+            if (!bot.canGuard)
+                Assert.Equal(2, bot.action);
         }
     }
 
