@@ -254,8 +254,8 @@ public class Monster : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
             if (id == 1)
             {
-                GameObject tempGO = (GameObject)Instantiate(explosion, enemy.transform.position + new Vector3(1.6f, 0, -1), Quaternion.identity);
-                tempGO.transform.localScale = new Vector3(-128, 128, 1);
+                GameObject explosionGO = (GameObject)Instantiate(explosion, enemy.transform.position + new Vector3(1.6f, 0, -1), Quaternion.identity);
+                explosionGO.transform.localScale = new Vector3(-128, 128, 1);
             }
             else
             {
