@@ -18,7 +18,7 @@ public class EventManager : MonoBehaviour {
     /// Rolls for a field event. The chance rises by 0.1 after each miss and goes back to 0 after a
     /// hit, so it starts at 0 and reaches 1 after ten misses in a row.
     /// </summary>
-    public GameObject sortEvent()
+    public GameObject rollEvent()
     {
         if(Random.Range(0.0f,1.0f) < prob)
         {

@@ -333,7 +333,7 @@ public class GameManager : MonoBehaviour
         // One pass per round; the loop only ends through the endGame break below.
         for(int i = 0; ; i++)
         {
-            EventManager.Instance.sortEvent();
+            EventManager.Instance.rollEvent();
 
             chooseAction = true;
 

@@ -15,7 +15,7 @@ public class FieldTests
         EventManager events = EventManager.Instance;
         events.eventList = new List<GameObject> { events.eventList[index] };
         for (int roll = 0; roll < 11 && events.currentEvent == null; roll++)
-            events.sortEvent();
+            events.rollEvent();
         return events.currentEvent;
     }
 
@@ -26,10 +26,10 @@ public class FieldTests
         EventManager events = EventManager.Instance;
         Assert.Null(events.currentEvent);
         for (int roll = 2; roll <= 11 && events.currentEvent == null; roll++)
-            events.sortEvent();
+            events.rollEvent();
         Assert.NotNull(events.currentEvent);
         events.removeEvent();
-        Assert.Null(events.sortEvent());
+        Assert.Null(events.rollEvent());
     }
 
     [Fact]
