@@ -1,4 +1,4 @@
-// Jobs 11, 12, 14 and 15: flip-book animation, sound by name, camera zoom and scenery.
+// Flip-book animation, sound by name, camera zoom and scenery.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 7 and 8: field events and the HUD.
+// Field events and the HUD.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

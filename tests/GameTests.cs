@@ -1,4 +1,4 @@
-// Jobs 1, 2, 3, 6 and 9: title, joining, match start, match end and the warning banner.
+// Title, joining, match start, match end and the warning banner.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 4, 5, 10 and 13: choosing and resolving actions, poses and on-screen buttons.
+// Choosing and resolving actions, poses and on-screen buttons.
 using System.Linq;
 using UnityEngine;
 using Xunit;
